@@ -3,6 +3,13 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 namespace mshtml
 {
+    [Guid("626FC520-A41E-11CF-A731-00A0C9082637")]
+    [ComImport]
+    [TypeIdentifier]
+    public interface IHTMLDocument
+    {
+    }
+
     [Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
     [ComImport]
     [TypeIdentifier]
