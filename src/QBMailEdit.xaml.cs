@@ -291,7 +291,7 @@ namespace WpfQBMailEdit
 
                     FileInfo fi = new FileInfo(item.FullPath);
                     removeFileSize = fi.Length;
-                    if (msg.FileSize > fi.Length)
+                    if (msg.FileSize >= fi.Length)
                     {
                         msg.FileSize = msg.FileSize - fi.Length;
                     }
@@ -473,6 +473,11 @@ namespace WpfQBMailEdit
             if (!msg.ShowBtnBrowse)
             {
                 btnBrowse.Visibility = System.Windows.Visibility.Hidden;
+            }
+
+            if (!msg.ShowSendLater)
+            {
+                btnSendLater.Visibility = System.Windows.Visibility.Hidden;
             }
 
             if (ViewTemplateList.SelectedItem == null) { return; }
