@@ -104,7 +104,8 @@ namespace WpfQBMailEdit.Tests
                 Assert.False(string.IsNullOrWhiteSpace((string)message.GetValue(null)), message.Name);
             }
 
-            string fileInUse = string.Format((string)strings.GetProperty("StrFileInUse", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null), "report.pdf", "\n\n");
+            PropertyInfo strFileInUse = messages.Single(p => p.Name == "StrFileInUse");
+            string fileInUse = string.Format((string)strFileInUse.GetValue(null), "report.pdf", "\n\n");
             Assert.Contains("report.pdf", fileInUse);
             Assert.Contains("\n\n", fileInUse);
         }
