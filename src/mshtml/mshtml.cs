@@ -13,6 +13,7 @@ namespace mshtml
     [Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IHTMLDocument2 : IHTMLDocument
     {
         [DispId(1004)]
@@ -28,6 +29,7 @@ namespace mshtml
     [Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IHTMLElement
     {
         [DispId(-2147418104)]
@@ -52,6 +54,7 @@ namespace mshtml
     [Guid("3050F25E-98B5-11CF-BB82-00AA00BDCE0B")]
     [ComImport]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IHTMLStyle
     {
         [DispId(-2147413102)]
