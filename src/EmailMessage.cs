@@ -547,7 +547,7 @@ namespace WpfQBMailEdit
             set
             {
                 _ShowTemplate = value;
-                NotifyPropertyChanged("RemoveTemplate");
+                NotifyPropertyChanged("ShowTemplate");
             }
         }
 

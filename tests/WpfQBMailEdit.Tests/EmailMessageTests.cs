@@ -66,9 +66,12 @@ namespace WpfQBMailEdit.Tests
             msg.Sub = "Invoice 1002";
             Assert.True(msg.IsDirty);
 
+            List<string> announced = new List<string>();
+            msg.PropertyChanged += (sender, e) => announced.Add(e.PropertyName);
             msg.ResetEmailMessage();
             Assert.False(msg.IsDirty);
             Assert.Equal(string.Empty, msg.To);
+            Assert.Contains("ShowTemplate", announced);
         }
 
         [Fact]
