@@ -256,7 +256,7 @@ namespace WpfQBMailEdit
                     {
                         if (fileInfo.Length >= 1000)
                         {
-                            double lenInKb = fileInfo.Length / 1000;
+                            double lenInKb = fileInfo.Length / 1000.0;
                             decimal dd = new decimal();
                             if (lenInKb > 1024)
                             {
@@ -385,7 +385,7 @@ namespace WpfQBMailEdit
                         sTimetoSendEmail += shours + " hour";
                     }
 
-                    if (sminutes.Length > 0)
+                    if (sminutes.CompareTo("0") != 0)
                     {
                         if (sTimetoSendEmail.Length > 0)
                             sTimetoSendEmail += " ";
