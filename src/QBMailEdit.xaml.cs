@@ -129,6 +129,7 @@ namespace WpfQBMailEdit
         {
             if (bEnable)
             {
+                EnableShortcuts(false);
                 SendCommand.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Alt));
                 HelpCommand.InputGestures.Add(new KeyGesture(Key.H, ModifierKeys.Alt));
                 SendLaterCommand.InputGestures.Add(new KeyGesture(Key.L, ModifierKeys.Alt));
@@ -290,10 +291,10 @@ namespace WpfQBMailEdit
                     msg.FileList.Remove(item);
 
                     FileInfo fi = new FileInfo(item.FullPath);
-                    removeFileSize = fi.Length;
-                    if (msg.FileSize >= fi.Length)
+                    removeFileSize = fi.Exists ? fi.Length : 0;
+                    if (msg.FileSize >= removeFileSize)
                     {
-                        msg.FileSize = msg.FileSize - fi.Length;
+                        msg.FileSize = msg.FileSize - removeFileSize;
                     }
 
                     if ((msg.MaxFileSize > 0) && (msg.FileSize > msg.MaxFileSize * 1024 * 1024))
@@ -658,7 +659,7 @@ namespace WpfQBMailEdit
             for (int i = 0; i < msg.FileList.Count(); i++)
             {
                 FSItemVM item = msg.FileList[i];
-                if (item.AttachmentType != AttachmentType.TRAN)
+                if (item.AttachmentType != AttachmentType.TRAN && item.AttachmentType != AttachmentType.REPORT)
                 {
                     if (File.Exists(item.FullPath))
                     {
