@@ -57,6 +57,9 @@ namespace WpfQBMailEdit
 
                             t.Icon = new System.Drawing.Icon(sri.Stream, 16, 16);
                             _DisplayIcon = t.Icon.ToImageSource();
+                            t.Icon.Dispose();
+                            t.Dispose();
+                            sri.Stream.Dispose();
                             _foregroundColor = Brushes.Gray;
                         }
                         else

@@ -24,6 +24,7 @@ namespace WpfQBMailEdit
 
             var bitmap = icon.ToBitmap();
             IntPtr hBitmap = bitmap.GetHbitmap();
+            bitmap.Dispose();
 
             var result = Imaging.CreateBitmapSourceFromHBitmap(
                 hBitmap, IntPtr.Zero, Int32Rect.Empty,
