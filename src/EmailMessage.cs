@@ -385,7 +385,7 @@ namespace WpfQBMailEdit
                         sTimetoSendEmail += shours + " hour";
                     }
 
-                    if (sminutes.CompareTo("0") != 0)
+                    if (sminutes.CompareTo("0") != 0 || sTimetoSendEmail.Length == 0)
                     {
                         if (sTimetoSendEmail.Length > 0)
                             sTimetoSendEmail += " ";
