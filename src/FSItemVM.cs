@@ -64,7 +64,9 @@ namespace WpfQBMailEdit
                         }
                         else
                         {
-                            _DisplayIcon = IconExtractor.GetFileIcon(FullPath).ToImageSource();
+                            System.Drawing.Icon fileIcon = IconExtractor.GetFileIcon(FullPath);
+                            _DisplayIcon = fileIcon.ToImageSource();
+                            fileIcon?.Dispose();
                             if (AttachmentType == TXN_OTHERS) //gray to show this txn file that will be deleted later...
                                 _foregroundColor = Brushes.Gray;
                         }
