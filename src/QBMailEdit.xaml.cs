@@ -200,7 +200,7 @@ namespace WpfQBMailEdit
                     totalfileBeforeSend += fi.Length;
 
                     // Local task is IsAttachment
-                    msg.AddAttachment(filename, 2);
+                    msg.AddAttachment(filename, FSItemVM.FS_ITEM);
                     
                     if (WPFEmailCmd != null) // only do this for ActionSendEmail
                     {
@@ -688,7 +688,6 @@ namespace WpfQBMailEdit
         public void PreviewInvoice_btnClick(object sender, RoutedEventArgs e)
         {
             string body = EmailMSG.Text;
-            string subject = EmailMSG.Sub;
             string invAmount = EmailMSG.InvAmount;
             string invDocNum = EmailMSG.InvDocNum;
             string companyName = EmailMSG.CompanyName;
@@ -841,10 +840,10 @@ namespace WpfQBMailEdit
                 switch (txtBox.Name)
                 {
                     case "txtTo":
-                        fieldNum = 0;
+                        fieldNum = EmailMessage.EMAIL_TO_ID;
                         break;
                     case "txtCc":
-                        fieldNum = 1;
+                        fieldNum = EmailMessage.EMAIL_CC_ID;
                         break;
                 }
 
